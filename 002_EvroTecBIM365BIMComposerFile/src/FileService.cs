@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Net.Http;
+using System.Net.Http.Handlers;
+
+namespace EvroTec.BIM365.BIMComposer.File
+{
+    public class FileService
+    {
+        public delegate void PercentageChangeHander(int per);
+        public event PercentageChangeHander PercentageChange;
+
+        public int ProgressPercentage;
+
+        private CancellationTokenSource _tokenSource = null;
+
+        private string _address=""; 
+        public FileService(string url)
+        {
+            _address = url;
+        }
+
+        /// <summary>
+        /// async void: the caller cannot await the send or see its outcome, and any failure from
+        /// the HTTP send is caught and dropped.
+        /// </summary>
+        public async void Upload(string _filePath,string prjID,string userName)
+        {
+            ProgressMessageHandler progress = new ProgressMessageHandler();
+            progress.HttpSendProgress += ProgressEventHandler;
+            // The progress handler is placed in the client pipeline, so every send through this
+            // client raises HttpSendProgress.
+            using (var _httpClient = HttpClientFactory.Create(progress))
+            {
+                // Large model files can take long to send; the default client timeout is 100
+                // seconds.
+                _httpClient.Timeout = TimeSpan.FromMinutes(20);
+                // Opened for async reads with FileShare.ReadWrite so a model file still open for
+                // writing elsewhere can be sent; it must outlive the awaited post.
+                using (FileStream fs = new FileStream(_filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1024 * 1024, true))
+                {
+                    StreamContent sc = new StreamContent(fs, 1024 * 1024);
+                    var formData = new MultipartFormDataContent();
+                    formData.Add(new StringContent(prjID), "ProjectID");
+                    formData.Add(new StringContent(userName), "UserName");
+                    formData.Add(sc, "file", Path.GetFileName(_filePath));
+                    // The address is joined as plain text, so the stored url must not end with a
+                    // slash.
+                    Uri uri = new Uri(_address + "/api/Project/UploadModel");
+                    try
+                    {
+                        var resp = await _httpClient.PostAsync(uri, formData, CurrentTokenSource.Token);
+                        resp.EnsureSuccessStatusCode();
+                    }
+                    catch (Exception ex)
+                    {
+                        return;
+                    }
+                }
+            }
+        }
+      /// <summary>
+      /// async void: an exception rethrown here is not observed through a Task by the caller.
+      /// </summary>
+      public async void Update(string _filePath, string prjID, string modelID)
+      {
+            ProgressMessageHandler progress = new ProgressMessageHandler();
+            progress.HttpSendProgress += ProgressEventHandler;
+            using (var _httpClient = HttpClientFactory.Create(progress))
+            {
+                _httpClient.Timeout = TimeSpan.FromMinutes(20);
+                using (FileStream fs = new FileStream(_filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1024 * 1024, true))
+                {
+                    StreamContent sc = new StreamContent(fs, 1024 * 1024);
+                    var formData = new MultipartFormDataContent();
+                    formData.Add(new StringContent(prjID), "ProjectID");
+                    formData.Add(new StringContent(modelID), "ModelID");
+                    formData.Add(sc, "file", Path.GetFileName(_filePath));
+                    Uri uri = new Uri(_address + "/api/Prj/UpdateModel");
+                    try
+                    {
+                        var resp = await _httpClient.PostAsync(uri, formData, CurrentTokenSource.Token);
+                        resp.EnsureSuccessStatusCode();
+                    }
+                    catch
+                    {
+                        throw;
+                    }
+                }
+            }
+      }
+        /// <summary>
+        /// Each read returns a new, unstored source, so nothing can ever call Cancel on the token a
+        /// send is using.
+        /// </summary>
+        public CancellationTokenSource CurrentTokenSource
+        {
+            get { return new CancellationTokenSource(); }
+        }
+        
+        public void ProgressEventHandler(object sender, HttpProgressEventArgs eventArgs)
+        {
+            HttpRequestMessage request = sender as HttpRequestMessage;
+            // ProgressPercentage runs 0 to 100, e.g. 25 MB of a 100 MB body sent gives 25.
+            this.ProgressPercentage = eventArgs.ProgressPercentage;
+            // Copied to a local so a handler removed on another thread between check and call does
+            // not cause a null call.
+            var handler = PercentageChange;
+            if (handler != null)
+                handler(this.ProgressPercentage);
+        }
+    }
+}
