@@ -129,8 +129,6 @@ namespace BlockUtility
                 //压缩级别
                 CompressionLevel = DracoCompressionLevel.Optimal
             });
-            //save as a file
-            File.WriteAllBytes(@"E:\3dsFile\fuyong.drc", bytes);
             return Convert.ToBase64String(bytes);
         }
 
@@ -156,16 +154,16 @@ namespace BlockUtility
 
             var builder = new PolygonBuilder(mesh);
 
-            // All indices go between a single Begin and End, so they form one polygon, not
-            // separate triangles.
-            builder.Begin();
-
+            // Each three indices are one triangle, so each gets its own Begin and End.
             //面顶点索引列表赋值
-            foreach (var index in indicates)
+            for (int i = 0; i + 2 < indicates.Length; i += 3)
             {
-                builder.AddVertex(index);
+                builder.Begin();
+                builder.AddVertex(indicates[i]);
+                builder.AddVertex(indicates[i + 1]);
+                builder.AddVertex(indicates[i + 2]);
+                builder.End();
             }
-            builder.End();
 
             //以draco格式压缩
             byte[] bytes = Aspose.ThreeD.FileFormat.Draco.Encode(mesh, new DracoSaveOptions()

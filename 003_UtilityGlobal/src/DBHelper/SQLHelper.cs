@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
-using EvroTec.Geometry;
 using Newtonsoft.Json;
 namespace DBHelper
 {

@@ -1,6 +1,5 @@
 using LevelHelper;
 using Newtonsoft.Json;
-using EvroTecGeometry;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using EvroTecGeometry;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;

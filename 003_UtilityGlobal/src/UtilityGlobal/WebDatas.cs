@@ -140,6 +140,16 @@ namespace UtilityGlobal
     {
 
     }
+
+    public class PhaseData
+    {
+
+    }
+
+    public class WebUserDataPrivate
+    {
+
+    }
     #endregion
 
     #region UploadFiles

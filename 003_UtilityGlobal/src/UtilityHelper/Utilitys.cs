@@ -8,7 +8,7 @@ using Newtonsoft.Json;//高性能 JSON 文件读写库
 using ICSharpCode.SharpZipLib.Zip;
 using System.Diagnostics;
 using System.IO.Compression;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ProjectDescriptionHelper;
 using MaterialHelper;
 using TreeHelper;
@@ -702,7 +702,7 @@ namespace UtilityHelper
                     while (sourceBytes < size)
                     {
                         int readLength = streamReader.Read(buffer, 0, 10 * 1024 * 1024);
-                        crc32.Update(buffer, 0, readLength);
+                        crc32.Update(new ArraySegment<byte>(buffer, 0, readLength));
                         zipStream.Write(buffer, 0, readLength);
                         sourceBytes += readLength;
                     }
