@@ -92,8 +92,7 @@ namespace ATKMatToPbcMat
             mat.SelfIllumColorTemperature = 0;
             mat.ReflectivityOblique = 1;
             mat.ReflectivityDirect = 1;
-            // IsMetal is set to false here, as it is for every other material kind.
-            mat.IsMetal = false;
+            mat.IsMetal = true;
             // The fixed colour of a type takes precedence. metal_color is used only when
             // constColor is empty, for example for the anodized aluminum type. A type the switch
             // does not know gives white, never the user's colour.
