@@ -540,8 +540,8 @@ namespace UtilityHelper
 
         /// <summary>
         /// Same packing as ToPBC(string), but into sDestPath. Returns the validation message for an
-        /// empty or rootless target. Otherwise it returns the target path without ".pbc" when
-        /// keeping existing files, and "" when bDelete is set or packing throws.
+        /// empty or rootless target. Otherwise it returns the packed file's path without ".pbc",
+        /// and "" when packing throws.
         /// </summary>
         public static string ToPBC(string sSrcPath, string sDestPath, bool bDelete = false)
         {
@@ -574,6 +574,7 @@ namespace UtilityHelper
                     }
                     System.IO.File.Move(sTmpPath + ".zip", sDestPath + ".pbc");
                     Revit2BIMComposer.UtilityOut.Encrypt(sDestPath + ".pbc");
+                    sPbcFile = sDestPath;
                 }
                 else
                 {
