@@ -627,7 +627,7 @@ namespace DBHelper
 		{
 			return new List<SQLiteParameter>()
 			{
-					new SQLiteParameter("SpaceID",sSpaceId),
+					new SQLiteParameter("SpaceId",sSpaceId),
 					new SQLiteParameter("SpaceName", sSpaceName),
 					new SQLiteParameter("SpaceTypeId", ""),
 					new SQLiteParameter("SpaceTypeName", ""),
