@@ -24,7 +24,8 @@ namespace Tests
         }
 
         /// <summary>
-.|'.
+        /// The rows of a query on a project's database or on a database file, each as its values
+        /// joined by '|'.
         /// </summary>
         static List<string> Rows(string projectOrFile, string sql)
         {
