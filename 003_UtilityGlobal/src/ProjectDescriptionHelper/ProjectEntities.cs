@@ -123,9 +123,8 @@ namespace ProjectDescriptionHelper
             Sheet2View = new Dictionary<string, List<string>>();
             View2Sheet = new Dictionary<string, string>();
 
-            // A 4x4 matrix flattened into 16 values. Every value matches the identity except index
-            // 10, which is 10, so the third axis is scaled by 10 by default.
-            ExportBasePoint = new double[16] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 10, 0, 0, 0, 0, 1 };
+            // A 4x4 matrix flattened into 16 values: the identity by default.
+            ExportBasePoint = new double[16] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
             // Site location starts at the origin (0,0,0).
             SiteLocation = new double[3];
         }

@@ -14,14 +14,17 @@ namespace ViewHelper
         {
             
         }
-        /// <summary>
-        /// This constructor ignores every argument, so all properties keep their defaults: false,
-        /// zero or null.
-        /// </summary>
         public CameraJson(bool bPespective, double dFarDistance, double dNearDistance, double dTargetDistance, double dRightOffset, double dUpOffset,
         double dHorizontalExtent, double dVerticalExtent)
         {
-        
+            IsPerspective = bPespective;
+            FarDistance = dFarDistance;
+            NearDistance = dNearDistance;
+            TargetDistance = dTargetDistance;
+            RightOffset = dRightOffset;
+            UpOffset = dUpOffset;
+            HorizontalExtent = dHorizontalExtent;
+            VerticalExtent = dVerticalExtent;
         }
         /// <summary>
         /// Only the origin is set here. The crop box starts inactive but visible, and all other
