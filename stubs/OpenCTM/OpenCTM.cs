@@ -16,9 +16,9 @@ namespace OpenCTM
     {
         public const float STANDARD_UV_PRECISION = 1.0f / 4096;
 
-        public readonly string name;
-        public readonly string materialName;
-        public readonly float precision;
+        internal readonly string name;
+        internal readonly string materialName;
+        internal readonly float precision;
         public readonly float[] values;
 
         public AttributeData(string name, string materialName, float precision, float[] values)
@@ -33,10 +33,10 @@ namespace OpenCTM
     public class Mesh
     {
         public readonly float[] vertices;
-        public readonly float[] normals;
+        internal readonly float[] normals;
         public readonly int[] indices;
         public readonly AttributeData[] texcoordinates;
-        public readonly AttributeData[] attributes;
+        internal readonly AttributeData[] attributes;
 
         public Mesh(float[] vertices, float[] normals, int[] indices, AttributeData[] texcoordinates, AttributeData[] attributes)
         {
