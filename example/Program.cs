@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using ATKMatToPbcMat;
+using BlockHelper;
 using DBHelper;
 using EvroTec.BIM365.BIMComposer.File;
 using MaterialHelper;
@@ -46,7 +47,8 @@ namespace Example
             db.OpenDataBase(project);
             db.BeginDBTransaction();
             db.InsertLinkDB(db.CreateLinkDB("0", project, true));
-            db.InsertElementDB(db.CreateElementDB("1001", "Floor", "2001", "Copper Floor", "3001", "Floor", "-2000032", "Floors", "0", "L1", "", "", ""));
+            string blocks = JsonConvert.SerializeObject(new BlockMapping(new List<BlockMappingItem> { new BlockMappingItem("B1", materialId, "") }));
+            db.InsertElementDB(db.CreateElementDB("1001", "Floor", "2001", "Copper Floor", "3001", "Floor", "-2000032", "Floors", "0", "L1", "", blocks, ""));
             db.InsertBlockDB(db.CreateBlockDBParameters("B1", mesh));
             db.InsertElementBlockDB(db.CreateElementBlockDB("1001", "B1", "", materialId, ""));
             db.InsertMaterialDB(db.CreateMaterialDB(materialId, material));
