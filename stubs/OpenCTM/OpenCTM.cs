@@ -160,7 +160,7 @@ namespace OpenCTM
     public class MG2Encoder : MeshEncoder
     {
         public readonly float vertexPrecision;
-        public readonly float normalPrecision;
+        internal readonly float normalPrecision;
 
         public MG2Encoder(float vertexPrecision, float normalPrecision)
         {
