@@ -78,5 +78,22 @@ namespace Tests
             Assert.Equal(100, service.ProgressPercentage);
             Assert.Equal(100, reported);
         }
+
+        [Fact]
+        public void CancellingCurrentTokenSourceStopsTheUpload()
+        {
+            string cancelled = Path.Combine(folder, "Cancelled.pbc");
+            string sent = Path.Combine(folder, "Sent.pbc");
+            File.WriteAllBytes(cancelled, new byte[1000]);
+            File.WriteAllBytes(sent, new byte[500]);
+            var service = new FileService(url);
+            service.CurrentTokenSource.Cancel();
+
+            service.Upload(cancelled, "p1", "jane");
+            new FileService(url).Upload(sent, "p1", "jane");
+
+            Assert.Equal("/api/Project/UploadModel ProjectID=p1 UserName=jane stored Sent.pbc 500 bytes", NextLine());
+            Assert.False(File.Exists(Path.Combine(folder, "stored", "Cancelled.pbc")));
+        }
     }
 }

@@ -91,12 +91,11 @@ namespace EvroTec.BIM365.BIMComposer.File
             }
       }
         /// <summary>
-        /// Each read returns a new, unstored source, so nothing can ever call Cancel on the token a
-        /// send is using.
+        /// Created on the first read and kept, so cancelling it cancels the sends of this service.
         /// </summary>
         public CancellationTokenSource CurrentTokenSource
         {
-            get { return new CancellationTokenSource(); }
+            get { return _tokenSource ?? (_tokenSource = new CancellationTokenSource()); }
         }
         
         public void ProgressEventHandler(object sender, HttpProgressEventArgs eventArgs)
