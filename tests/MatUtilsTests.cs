@@ -87,6 +87,7 @@ namespace Tests
             Check(Convert("ceramic", P("ceramic_type", "ceramic_porcelain"), P("ceramic_application", "ceramic_matte")), porcelainMatte);
             Check(Convert("metal", P("metal_type", "6")), "appearancecolor=BEBCBA");
             Check(Convert("metal", P("metal_type", "Stainless Steel")), "appearancecolor=BEBCBA");
+            Check(Convert("metallicpaint", P("metallicpaint_topcoat", "Chrome")), "Glossness=1.0;ReflectivityDirect=0.78;ReflectivityOblique=0.72");
         }
 
         [Fact]
@@ -106,6 +107,7 @@ namespace Tests
         {
             Check(Convert("ceramic", P("ceramic_type", "clay")), "Glossness=0.85;ReflectivityDirect=0.09;ReflectivityOblique=0.9");
             Check(Convert("metal", P("metal_color", "123456"), P("metal_type", "Titanium")), "appearancecolor=FFFFFF");
+            Check(Convert("solidglass", P("solidglass_transmittance", "purple")), "appearancecolor=FFFFFF");
             Check(Convert("stone", P("stone_application", "Honed")), "Glossness=0.8;ReflectivityDirect=0.13");
             Check(Convert("water", P("water_type", "4"), P("water_tint_enable", "Lagoon")), "appearancecolor=6AF3D8");
         }

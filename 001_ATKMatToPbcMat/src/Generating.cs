@@ -747,9 +747,9 @@ namespace ATKMatToPbcMat
                             }
                             else
                             {
-                                // This value is overwritten after the loop by autoColor, which may
-                                // still be "".
-                                mat.ApperanceColor = "FFFFFF";
+                                // White is kept in autoColor, which the constants step assigns
+                                // after the loop.
+                                autoColor = "FFFFFF";
                             }
                         }
                         break;
@@ -800,7 +800,7 @@ namespace ATKMatToPbcMat
             }
             else
             {
-                // When no preset matched, autoColor stays "", so the colour becomes blank.
+                // A value that matches no preset has set autoColor to white.
                 mat.ApperanceColor = autoColor;
             }
         }

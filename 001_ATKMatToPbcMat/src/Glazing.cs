@@ -77,10 +77,9 @@ namespace ATKMatToPbcMat
                                     issetConstant = true;
                                     break;
                                 default:
-                                    // This white can be overwritten at the end, because the
-                                    // constants step always assigns ApperanceColor from autoColor
-                                    // or customColor.
-                                    mat.ApperanceColor = "FFFFFF";
+                                    // White is kept in autoColor, because the constants step
+                                    // always assigns ApperanceColor from autoColor or customColor.
+                                    autoColor = "FFFFFF";
                                     break;
                             }
                         }

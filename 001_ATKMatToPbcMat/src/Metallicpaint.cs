@@ -96,9 +96,7 @@ namespace ATKMatToPbcMat
                 case "1":
                     mat.Glossness = 1;
                     mat.ReflectivityDirect = 0.78;
-                    // The oblique reflectivity for chrome is 72. The other finishes, including
-                    // matte, use values at or below 1.
-                    mat.ReflectivityOblique = 72;
+                    mat.ReflectivityOblique = 0.72;
                     break;
                 case "metallicpaint_topcoat_matte":
                 case "Matte":
