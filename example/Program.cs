@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using ATKMatToPbcMat;
 using BlockHelper;
 using DBHelper;
@@ -75,7 +74,6 @@ namespace Example
 
             if (args.Length > 1)
             {
-                var sent = new ManualResetEvent(false);
                 int last = -1;
                 FileService service = new FileService(args[1].TrimEnd('/'));
                 service.PercentageChange += p =>
@@ -85,20 +83,16 @@ namespace Example
                         last = p;
                         Console.WriteLine("upload " + p + "%");
                     }
-                    if (p == 100)
-                    {
-                        sent.Set();
-                    }
                 };
-                service.Upload(packed + ".pbc", "1", "example");
-                if (!sent.WaitOne(TimeSpan.FromMinutes(5)))
+                try
                 {
-                    Console.Error.WriteLine("upload did not finish");
+                    service.Upload(packed + ".pbc", "1", "example").Wait();
+                }
+                catch (AggregateException e)
+                {
+                    Console.Error.WriteLine("upload failed: " + e.InnerException.Message);
                     return 1;
                 }
-                // Upload is async void and gives no sign of the server's answer, so the server
-                // gets a moment to read the last bytes before this process ends.
-                Thread.Sleep(1000);
             }
             return 0;
         }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 using EvroTec.BIM365.BIMComposer.File;
@@ -77,6 +78,18 @@ namespace Tests
             }
             Assert.Equal(100, service.ProgressPercentage);
             Assert.Equal(100, reported);
+        }
+
+        [Fact]
+        public void AnUploadTheServerRefusesFailsItsTask()
+        {
+            string file = Path.Combine(folder, "House.pbc");
+            File.WriteAllBytes(file, new byte[100]);
+
+            var upload = new FileService(url + "/old").Upload(file, "p1", "jane");
+
+            Assert.Equal("/old/api/Project/UploadModel 404", NextLine());
+            Assert.IsType<HttpRequestException>(Assert.Throws<AggregateException>(() => upload.Wait(30000)).InnerException);
         }
 
         [Fact]

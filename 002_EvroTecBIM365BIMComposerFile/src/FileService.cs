@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Net.Http;
 using System.Net.Http.Handlers;
 
@@ -22,10 +23,9 @@ namespace EvroTec.BIM365.BIMComposer.File
         }
 
         /// <summary>
-        /// async void: the caller cannot await the send or see its outcome, and any failure from
-        /// the HTTP send is caught and dropped.
+        /// The returned task fails when the send fails or the server answers with an error status.
         /// </summary>
-        public async void Upload(string _filePath,string prjID,string userName)
+        public async Task Upload(string _filePath,string prjID,string userName)
         {
             ProgressMessageHandler progress = new ProgressMessageHandler();
             progress.HttpSendProgress += ProgressEventHandler;
@@ -55,15 +55,15 @@ namespace EvroTec.BIM365.BIMComposer.File
                     }
                     catch (Exception ex)
                     {
-                        return;
+                        throw;
                     }
                 }
             }
         }
       /// <summary>
-      /// async void: an exception rethrown here is not observed through a Task by the caller.
+      /// The returned task fails with the exception rethrown here.
       /// </summary>
-      public async void Update(string _filePath, string prjID, string modelID)
+      public async Task Update(string _filePath, string prjID, string modelID)
       {
             ProgressMessageHandler progress = new ProgressMessageHandler();
             progress.HttpSendProgress += ProgressEventHandler;
