@@ -59,7 +59,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ToMeshStrAsposeWritesOneTrianglePerThreeIndices()
+        public void ToMeshStrAsposeWritesOneTrianglePerThreeIndicesAndTheUvs()
         {
             string s = BlockUtility.BlockUtility.ToMeshStr_Aspose(Vertices, Triangles, Uvs);
             BinaryReader r = new BinaryReader(new MemoryStream(Convert.FromBase64String(s)));
@@ -70,6 +70,9 @@ namespace Tests
             }
             Assert.Equal(2, r.ReadInt32());
             Assert.Equal(new[] { 3, 0, 1, 2, 3, 0, 2, 3 }, Enumerable.Range(0, 8).Select(i => r.ReadInt32()));
+            Assert.Equal(1, r.ReadInt32());
+            Assert.Equal(4, r.ReadInt32());
+            Assert.Equal(Uvs, Enumerable.Range(0, 8).Select(i => (float)r.ReadDouble()));
 
             var mesh = new Aspose.ThreeD.Entities.Mesh();
             mesh.ControlPoints.AddRange(Enumerable.Range(0, 4).Select(v => new Aspose.ThreeD.Utilities.Vector4(Vertices[v * 3], Vertices[v * 3 + 1], Vertices[v * 3 + 2])));
@@ -82,7 +85,7 @@ namespace Tests
                 builder.AddVertex(Triangles[t + 2]);
                 builder.End();
             }
-            Assert.Equal(s, BlockUtility.BlockUtility.ToMeshStr_Aspose(mesh));
+            Assert.Equal(BlockUtility.BlockUtility.ToMeshStr_Aspose(Vertices, Triangles, null), BlockUtility.BlockUtility.ToMeshStr_Aspose(mesh));
             Assert.Equal("", BlockUtility.BlockUtility.ToMeshStr_Aspose(null));
         }
     }

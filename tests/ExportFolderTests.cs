@@ -118,7 +118,10 @@ namespace Tests
             Assert.Equal(3, UtilityOut.Unzip(Path.Combine(output, "unzipped"), copy, null));
             Assert.True(File.Exists(Path.Combine(output, "unzipped", "ModelStructure", "viewtree")));
 
+            byte[] packed = File.ReadAllBytes(pbc);
             UtilityOut.ProjectDescription info = UtilityOut.GetExportProjectInfo(pbc);
+            Assert.Equal(packed, File.ReadAllBytes(pbc));
+            Assert.False(File.Exists(Path.Combine(output, name)));
             Assert.Equal(name, info.Name);
             Assert.Equal("2024", info.VerName);
             Assert.Equal("rvt", info.DocType);

@@ -82,7 +82,7 @@ namespace Tests
             Assert.Equal(new[] { "L0|Main|True" }, Rows(name, "select * from Link"));
             Assert.Equal(new[] { "E1|Wall 1|T1|Basic Wall|F1|Wall|C1|Walls|L0|Lv1||bm||md5|||False|False" }, Rows(name, "select * from Element"));
             Assert.Equal(new[] { "B1|ctm" }, Rows(name, "select * from Block"));
-            Assert.Equal(new[] { "E1|B1|||" }, Rows(name, "select * from ElementBlock"));
+            Assert.Equal(new[] { "E1|B1|d|tr|M1" }, Rows(name, "select * from ElementBlock"));
             Assert.Equal(new[] { "M1|" + JsonConvert.SerializeObject(material) }, Rows(name, "select * from Material"));
             Assert.Equal(new[] { "V1|3D|" + JsonConvert.SerializeObject(camera) + "|snap|True|3d" }, Rows(name, "select ID, Name, Override, Snapshot, IsDefault, ViewType from View"));
             Assert.Equal(new[] { "V1|E1|Lv1||C1|{\"halftone\":true,\"lineColor\":\"FF0000\",\"transparency\":0.5}", "V1|E2|Lv1||C1|" }, Rows(name, "select * from ViewElement"));

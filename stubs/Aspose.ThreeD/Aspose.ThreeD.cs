@@ -30,6 +30,38 @@ namespace Aspose.ThreeD.Entities
         public List<Vector4> ControlPoints { get; } = new List<Vector4>();
 
         internal List<int[]> Polygons { get; } = new List<int[]>();
+
+        internal List<VertexElementUV> UVs { get; } = new List<VertexElementUV>();
+
+        /// <summary>
+        /// Adds an empty set of texture coordinates; the stand-in ignores the mapping arguments.
+        /// </summary>
+        public VertexElementUV CreateElementUV(TextureMapping uvMapping, MappingMode mappingMode, ReferenceMode referenceMode)
+        {
+            var element = new VertexElementUV();
+            UVs.Add(element);
+            return element;
+        }
+    }
+
+    public enum TextureMapping
+    {
+        Diffuse
+    }
+
+    public enum MappingMode
+    {
+        ControlPoint
+    }
+
+    public enum ReferenceMode
+    {
+        Direct
+    }
+
+    public class VertexElementUV
+    {
+        public List<Vector4> Data { get; } = new List<Vector4>();
     }
 
     /// <summary>
@@ -86,7 +118,8 @@ namespace Aspose.ThreeD
 
         /// <summary>
         /// Layout: point count, then x, y, z of each point as doubles; polygon count, then each
-        /// polygon's vertex count and indices as 32-bit integers. The options are not used.
+        /// polygon's vertex count and indices as 32-bit integers; count of UV sets, then each set's
+        /// count and u, v of each entry as doubles. The options are not used.
         /// </summary>
         public byte[] Encode(Mesh mesh, DracoSaveOptions options)
         {
@@ -106,6 +139,16 @@ namespace Aspose.ThreeD
                 foreach (int i in polygon)
                 {
                     w.Write(i);
+                }
+            }
+            w.Write(mesh.UVs.Count);
+            foreach (VertexElementUV uv in mesh.UVs)
+            {
+                w.Write(uv.Data.Count);
+                foreach (var p in uv.Data)
+                {
+                    w.Write(p.x);
+                    w.Write(p.y);
                 }
             }
             w.Flush();

@@ -165,6 +165,16 @@ namespace BlockUtility
                 builder.End();
             }
 
+            // Texture coordinates are u,v pairs, one pair for each control point.
+            if (uvs != null && uvs.Length != 0)
+            {
+                VertexElementUV elementUV = mesh.CreateElementUV(TextureMapping.Diffuse, MappingMode.ControlPoint, ReferenceMode.Direct);
+                for (int i = 0; i + 1 < uvs.Length; i += 2)
+                {
+                    elementUV.Data.Add(new Vector4(uvs[i], uvs[i + 1], 0));
+                }
+            }
+
             //以draco格式压缩
             byte[] bytes = Aspose.ThreeD.FileFormat.Draco.Encode(mesh, new DracoSaveOptions()
             {

@@ -434,9 +434,9 @@ namespace DBHelper
 			m_cnn.Open();
 		}
 		/// <summary>
-		/// Commands built in this class are not disposed. Forcing collection and finalizers, then
-		/// clearing the pool, releases their handles so the file can be moved or deleted
-		/// afterwards.
+		/// Commands built in this class, but for InsertDB's, are not disposed. Forcing collection
+		/// and finalizers, then clearing the pool, releases their handles so the file can be moved
+		/// or deleted afterwards.
 		/// </summary>
 		public void CloseCnnection()
 		{
@@ -479,9 +479,9 @@ namespace DBHelper
 			{
 					new SQLiteParameter("ElementId",sElementId),
 					new SQLiteParameter("BlockId",sBlkId),
-					new SQLiteParameter("Transform", ""),
-					new SQLiteParameter("MaterialId", ""),
-					new SQLiteParameter("Detail", "")
+					new SQLiteParameter("Transform", sTransform),
+					new SQLiteParameter("MaterialId", sMatId),
+					new SQLiteParameter("Detail", sDetail)
 			};
 		}
 		/// <summary>
@@ -759,7 +759,7 @@ namespace DBHelper
 
 		public void InsertElementBlockDB(List<SQLiteParameter> cmdparams)
 		{
-			string cmd = "insert into ElementBlock values(@ElementId,@BlockId,@Transform,@MaterialId,@Detail);";
+			string cmd = "insert into ElementBlock values(@ElementId,@BlockId,@Detail,@Transform,@MaterialId);";
 			InsertDB(cmd, cmdparams);
 		}
 		public void InsertMaterialDB(List<SQLiteParameter> cmdparams)
@@ -841,10 +841,12 @@ namespace DBHelper
 		/// </summary>
 		public void InsertDB(string sInsert, List<SQLiteParameter> cmdparams)
 		{
-			SQLiteCommand c = new SQLiteCommand(sInsert, m_cnn);
-			c.Prepare();
-			c.Parameters.AddRange(cmdparams.ToArray());
-			c.ExecuteNonQuery();
+			using (SQLiteCommand c = new SQLiteCommand(sInsert, m_cnn))
+			{
+				c.Prepare();
+				c.Parameters.AddRange(cmdparams.ToArray());
+				c.ExecuteNonQuery();
+			}
 		}
 
 		/// <summary>

@@ -7,8 +7,8 @@ namespace MaterialHelper
 	public class mat
 	{
 		/// <summary>
-		/// Transparency starts at 1.0; by the range noted below, 0 is opaque and 1 is transparent,
-		/// so a bare mat is fully transparent until it is set.
+		/// Transparency starts at 1.0, the value every material family gives an opaque surface
+		/// (glass gets less), so a bare mat is opaque until it is set.
 		/// </summary>
 		public mat()
 		{
@@ -33,7 +33,7 @@ namespace MaterialHelper
             defaultMat.URepeat = true;
             defaultMat.VRepeat = true;
             defaultMat.TextureType = "General";
-            // Keeps the same fully transparent 1.0 as the constructor.
+            // Keeps the same opaque 1.0 as the constructor.
             defaultMat.Transparency = 1.0;
             defaultMat.Textures = new List<TextureJson>();
             defaultMat.Color = "CCCCCC";

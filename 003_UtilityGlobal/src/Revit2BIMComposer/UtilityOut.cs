@@ -183,7 +183,7 @@ namespace Revit2BIMComposer
             ProjectDescription re = new ProjectDescription();
 
             string fileAkFPath = System.IO.Path.ChangeExtension(sPbcPath, null);
-            File.Move(sPbcPath, fileAkFPath);
+            File.Copy(sPbcPath, fileAkFPath);
 
             Decrypt(fileAkFPath);
 
@@ -195,6 +195,7 @@ namespace Revit2BIMComposer
             }
 
             Unzip(tempEvrotecFloder, fileAkFPath, null);
+            File.Delete(fileAkFPath);
 
             string tmpTxtZipPath = tempEvrotecFloder + @"description.txt.gz";
             File.Move(tempEvrotecFloder + @"description", tempEvrotecFloder + @"description.txt.gz");
@@ -212,7 +213,7 @@ namespace Revit2BIMComposer
             }
             for (int i = 0; i < contents.Count(); i++)
             {
-                string[] itemArray = contents.ElementAt(i).Split(':');
+                string[] itemArray = contents.ElementAt(i).Split(new[] { ':' }, 2);
                 if (itemArray.Count() >= 0 && itemArray.Count() >= 1)
                 {
                     string valueStr = "";
