@@ -15,8 +15,6 @@ namespace ATKMatToPbcMat
         public override void GetMat(List<MatProperty> matProperties, MaterialHelper.mat mat)
         {
             List<TextureJson> textureJsons = new List<TextureJson>();
-            TextureJson otherTexture1 = new TextureJson();
-            TextureJson otherTexture2 = new TextureJson();
             bool issetConstant = false;
             foreach (MatProperty property in matProperties)
             {

@@ -13,7 +13,6 @@ namespace ATKMatToPbcMat
         public override void GetMat(List<MatProperty> matProperties, MaterialHelper.mat mat)
         {
             List<TextureJson> textureJsons = new List<TextureJson>();
-            TextureJson otherTexture2 = new TextureJson();
             TextureJson otherTexture1 = new TextureJson();
             foreach (MatProperty property in matProperties)
             {
