@@ -65,7 +65,7 @@ namespace Tests
                 "appearancecolor=776655;tp=1.0;Glossness=0.43;ReflectivityDirect=0.2;ReflectivityOblique=1.0;ismetal=false" };
             yield return new object[] { "water", new[] { P("water_type", "Swimming Pool") },
                 "appearancecolor=6AF3D8;tp=0.6;Glossness=1.0;ReflectivityDirect=1.0;ReflectivityOblique=0.5;ismetal=false" };
-            // Any other family goes to Defaut, which matches keys by substring.
+            // Any other family goes to Default, which matches keys by substring.
             yield return new object[] { "prism_opaque", new[] { P("prism_diffuse", "445566"), P("prism_transparency", 0.5), P("prism_glossiness", 0.7), P("prism_is_metal", true) },
                 "appearancecolor=445566;tp=0.5;Glossness=0.7;ismetal=true" };
         }

@@ -14,7 +14,7 @@ namespace ATKMatToPbcMat
         /// <summary>
         /// 上下文
         /// </summary>
-        protected TextureJsonUtils getTextureJson = new TextureJsonUtils();
+        protected TextureJsonUtils textureJsonUtils = new TextureJsonUtils();
 
         /// <summary>
         /// 获取 mat
@@ -42,7 +42,7 @@ namespace ATKMatToPbcMat
                         {
                             string path = v as string;
                             // GetTexturePath also records the path in mat.matTexturePath.
-                            mat.TextureFullPath = getTextureJson.GetTexturePath(path, mat);
+                            mat.TextureFullPath = textureJsonUtils.GetTexturePath(path, mat);
                             mat.TextureImage = UtilityHelper.Utilitys.RemoveSpecialCharacter(
                                 System.IO.Path.GetFileName(mat.TextureFullPath)
                             );
@@ -167,7 +167,7 @@ namespace ATKMatToPbcMat
                         if (mp.textureValue != null && mp.textureValue.Count > 0)
                         {
                             // The pattern map is passed as texture type 1.
-                            getTextureJson.AssimentOtherTextureProperty(mp.textureValue, 1, pattern, mat, Textures);
+                            textureJsonUtils.AssimentOtherTextureProperty(mp.textureValue, 1, pattern, mat, Textures);
                         }
                         break;
                     // The amount is written onto the shared pattern object, so it takes effect
@@ -304,13 +304,13 @@ namespace ATKMatToPbcMat
                         if (mp.textureValue != null && mp.textureValue.Count > 0)
                         {
                             // Bump uses texture type 1 and cutout uses type 4.
-                            getTextureJson.AssimentOtherTextureProperty(mp.textureValue, 1, bump, mat, Textures);
+                            textureJsonUtils.AssimentOtherTextureProperty(mp.textureValue, 1, bump, mat, Textures);
                         }
                         break;
                     case "concrete_bm_map":
                         if (mp.textureValue != null && mp.textureValue.Count > 0)
                         {
-                            getTextureJson.AssimentOtherTextureProperty(mp.textureValue, 4, cutout, mat, Textures);
+                            textureJsonUtils.AssimentOtherTextureProperty(mp.textureValue, 4, cutout, mat, Textures);
                         }
                         break;
                     case "concrete_bump_amount":
@@ -378,12 +378,12 @@ namespace ATKMatToPbcMat
     /// <summary>
     /// 默认材质
     /// </summary>
-    class Defaut : BaseMaterial
+    class Default : BaseMaterial
     {
         public override void GetMat(List<MatProperty> matProperties, mat mat)
         {
             List<TextureJson> Textures = new List<TextureJson>();
-            TextureJson gloss = new TextureJson();
+            TextureJson cutout = new TextureJson();
             TextureJson bump = new TextureJson();
 
             foreach (MatProperty mp in matProperties)
@@ -391,9 +391,9 @@ namespace ATKMatToPbcMat
                 string pkey = mp.key;
                 object pobj = mp.value;
 
-                // Order matters: keys are tested top to bottom and only the first match applies,
-                // so "bump_amount" must stay after "bump_map" will not catch it only because
-                // neither contains the other, and "metal" catches any key containing it.
+                // Order matters: keys are tested top to bottom and only the first match applies.
+                // "bump_map" does not catch "bump_amount" only because neither contains the other,
+                // and "metal" catches any key containing it.
                 if (pkey.Contains("diffuse"))
                 {
                     if (pobj is string)
@@ -483,7 +483,7 @@ namespace ATKMatToPbcMat
                 {
                     if (mp.textureValue != null && mp.textureValue.Count > 0)
                     {
-                        getTextureJson.AssimentOtherTextureProperty(mp.textureValue,
+                        textureJsonUtils.AssimentOtherTextureProperty(mp.textureValue,
                             1, bump, mat, Textures);
                     }
                 }
@@ -499,8 +499,8 @@ namespace ATKMatToPbcMat
                     if (mp.textureValue != null && mp.textureValue.Count > 0)
                     {
                         // Cutout uses texture type 4.
-                        getTextureJson.AssimentOtherTextureProperty(mp.textureValue,
-                            4, gloss, mat, Textures);
+                        textureJsonUtils.AssimentOtherTextureProperty(mp.textureValue,
+                            4, cutout, mat, Textures);
                     }
                 }
             }
@@ -602,7 +602,7 @@ namespace ATKMatToPbcMat
                     case "generic_bump_map":
                         if (mp.textureValue != null && mp.textureValue.Count > 0)
                         {
-                            getTextureJson.AssimentOtherTextureProperty(mp.textureValue, 1, bump, mat, Textures);
+                            textureJsonUtils.AssimentOtherTextureProperty(mp.textureValue, 1, bump, mat, Textures);
                         }
                         break;
                     case "generic_bump_amount":
@@ -614,7 +614,7 @@ namespace ATKMatToPbcMat
                     case "generic_cutout_opacity":
                         if (mp.textureValue != null && mp.textureValue.Count > 0)
                         {
-                            getTextureJson.AssimentOtherTextureProperty(mp.textureValue, 4, cutout, mat, Textures);
+                            textureJsonUtils.AssimentOtherTextureProperty(mp.textureValue, 4, cutout, mat, Textures);
                         }
                         break;
                 }
@@ -855,7 +855,7 @@ namespace ATKMatToPbcMat
                     case "stone_pattern_map":
                         if (mp.textureValue != null && mp.textureValue.Count > 0)
                         {
-                            getTextureJson.AssimentOtherTextureProperty(mp.textureValue, 1, pattern, mat, Textures);
+                            textureJsonUtils.AssimentOtherTextureProperty(mp.textureValue, 1, pattern, mat, Textures);
                         }
                         break;
                     case "stone_pattern_amount":

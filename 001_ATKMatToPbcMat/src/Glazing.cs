@@ -15,7 +15,7 @@ namespace ATKMatToPbcMat
         public override void GetMat(List<MatProperty> matProperties, MaterialHelper.mat mat)
         {
             List<TextureJson> textureJsons = new List<TextureJson>();
-            bool issetConstant = false;
+            bool isCustom = false;
             foreach (MatProperty property in matProperties)
             {
                 switch (property.key)
@@ -72,7 +72,7 @@ namespace ATKMatToPbcMat
                                     // For a custom colour, only a flag is set here. The colour
                                     // itself is resolved after the loop, so the order of the
                                     // properties does not matter.
-                                    issetConstant = true;
+                                    isCustom = true;
                                     break;
                                 default:
                                     // White is kept in autoColor, because the constants step
@@ -105,7 +105,7 @@ namespace ATKMatToPbcMat
             }
             // The constants run after the loop so that they override any per-property value for
             // the same fields, including ApperanceColor.
-            AssimentConstants_Glazing(mat, issetConstant);
+            AssimentConstants_Glazing(mat, isCustom);
             // No glazing branch adds to textureJsons, so this always assigns an empty list.
             mat.Textures = textureJsons;
         }

@@ -53,7 +53,7 @@ namespace ATKMatToPbcMat
                         {
                             // otherTexture1 is passed by reference, so an amount read later in the
                             // loop still reaches this same texture entry.
-                            getTextureJson.AssimentOtherTextureProperty(property.textureValue, 1, otherTexture1, mat, textureJsons);
+                            textureJsonUtils.AssimentOtherTextureProperty(property.textureValue, 1, otherTexture1, mat, textureJsons);
                         }
                         break;
                     case "hardwood_imperfections_amount":

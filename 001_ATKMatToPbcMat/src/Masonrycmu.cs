@@ -59,7 +59,7 @@ namespace ATKMatToPbcMat
                     case "masonrycmu_pattern_map":
                         if (property.textureValue != null && property.textureValue.Count > 0)
                         {
-                            getTextureJson.AssimentOtherTextureProperty(property.textureValue, 1, otherTexture1, mat, textureJsons);
+                            textureJsonUtils.AssimentOtherTextureProperty(property.textureValue, 1, otherTexture1, mat, textureJsons);
                         }
                         break;
                     case "masonrycmu_pattern_height":

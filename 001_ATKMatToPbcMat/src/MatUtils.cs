@@ -111,7 +111,7 @@ namespace ATKMatToPbcMat
                 case "mirror": bm = new Mirror(); break;
                 case "stone": bm = new Stone(); break;
                 case "water": bm = new Water(); break;
-                default: bm = new Defaut(); break;
+                default: bm = new Default(); break;
             }
 
 

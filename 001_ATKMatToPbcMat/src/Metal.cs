@@ -61,7 +61,7 @@ namespace ATKMatToPbcMat
                         {
                             // The pattern goes to slot 3 and the perforations to slot 4, each on
                             // its own TextureJson.
-                            getTextureJson.AssimentOtherTextureProperty(property.textureValue, 3, otherTexture1, mat, textureJsons);
+                            textureJsonUtils.AssimentOtherTextureProperty(property.textureValue, 3, otherTexture1, mat, textureJsons);
                         }
                         break;
                     case "metal_pattern_height":
@@ -73,7 +73,7 @@ namespace ATKMatToPbcMat
                     case "metal_perforations_shader":
                         if (property.textureValue != null && property.textureValue.Count > 0)
                         {
-                            getTextureJson.AssimentOtherTextureProperty(property.textureValue, 4, otherTexture2, mat, textureJsons);
+                            textureJsonUtils.AssimentOtherTextureProperty(property.textureValue, 4, otherTexture2, mat, textureJsons);
                         }
                         break;
                 }

@@ -63,13 +63,13 @@ namespace ATKMatToPbcMat
                         {
                             // The pattern map uses slot 4 with otherTexture2, and the bump map
                             // uses slot 1 with otherTexture1.
-                            getTextureJson.AssimentOtherTextureProperty(property.textureValue, 4, otherTexture2, mat, textureJsons);
+                            textureJsonUtils.AssimentOtherTextureProperty(property.textureValue, 4, otherTexture2, mat, textureJsons);
                         }
                         break;
                     case "plasticvinyl_bump_map":
                         if (property.textureValue != null && property.textureValue.Count > 0)
                         {
-                            getTextureJson.AssimentOtherTextureProperty(property.textureValue, 1, otherTexture1, mat, textureJsons);
+                            textureJsonUtils.AssimentOtherTextureProperty(property.textureValue, 1, otherTexture1, mat, textureJsons);
                         }
                         break;
                     case "plasticvinyl_bump_amount":

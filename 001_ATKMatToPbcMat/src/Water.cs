@@ -5,13 +5,13 @@ using System.Collections.Generic;
 namespace ATKMatToPbcMat
 {
     /// <summary>
-    /// Maps a water material. color, water_tint_enable and customColor are fields, so the values
+    /// Maps a water material. useTint, tintPreset and customColor are fields, so the values
     /// from a previous call carry over when the instance is reused.
     /// </summary>
     class Water : BaseMaterial
     {
-        bool color = false;
-        string water_tint_enable = null; 
+        bool useTint = false;
+        string tintPreset = null;
         string customColor = null;
         public override void GetMat(List<MatProperty> matProperties, MaterialHelper.mat mat)
         {
@@ -24,8 +24,8 @@ namespace ATKMatToPbcMat
                         if (property.value is string)
                         {
                             // This holds a colour preset name or index, not an on or off flag. It
-                            // is read only when the water type has set color.
-                            water_tint_enable = property.value.ToString();
+                            // is read only when the water type has set useTint.
+                            tintPreset = property.value.ToString();
                         }
                         break;
                     case "water_tint_color":
@@ -74,11 +74,11 @@ namespace ATKMatToPbcMat
             mat.ReflectivityDirect = 1;
             mat.Transparency = 0.6;
             mat.IsMetal = false;
-            // When color is false, the colour comes only from AssimentVar_Water. If water_type was
+            // When useTint is false, the colour comes only from AssimentVar_Water. If water_type was
             // absent, ApperanceColor is left unchanged.
-            if (color)
+            if (useTint)
             {
-                switch (water_tint_enable)
+                switch (tintPreset)
                 {
                     case "water_tropical":
                     case "Tropical":
@@ -120,7 +120,7 @@ namespace ATKMatToPbcMat
                         // ApperanceColor can become null here.
                         mat.ApperanceColor = customColor;
                         break;
-                    // A missing or unknown tint, including a null water_tint_enable, falls back to
+                    // A missing or unknown tint, including a null tintPreset, falls back to
                     // the tropical colour.
                     default:
                         mat.ApperanceColor = "6AF3D8";
@@ -154,8 +154,8 @@ namespace ATKMatToPbcMat
                 case "3":
                 case "4":
                     // For these water types the colour is deferred until the constants step, which
-                    // then reads water_tint_enable.
-                    color = true;
+                    // then reads tintPreset.
+                    useTint = true;
                     break;
                 default:
                     mat.ApperanceColor = "6AF3D8";
