@@ -53,7 +53,7 @@ namespace Revit2BIMComposer
 
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -100,7 +100,7 @@ namespace Revit2BIMComposer
 
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -126,7 +126,6 @@ namespace Revit2BIMComposer
 
             EncryptDES(dirPath, inName, "KEY_PLACEHOLDER");
             System.IO.File.Delete(dirPath);
-            return;
         }
 
         #endregion
@@ -150,7 +149,6 @@ namespace Revit2BIMComposer
             System.IO.File.Copy(inName, dirPath);
             DecryptDES(dirPath, inName, "KEY_PLACEHOLDER");
             System.IO.File.Delete(dirPath);
-            return;
         }
         #endregion
 
@@ -182,29 +180,29 @@ namespace Revit2BIMComposer
         {
             ProjectDescription re = new ProjectDescription();
 
-            string fileAkFPath = System.IO.Path.ChangeExtension(sPbcPath, null);
-            File.Copy(sPbcPath, fileAkFPath);
+            string zipPath = System.IO.Path.ChangeExtension(sPbcPath, null);
+            File.Copy(sPbcPath, zipPath);
 
-            Decrypt(fileAkFPath);
+            Decrypt(zipPath);
 
-            //3， 新建tempEvrotecFloder
-            string tempEvrotecFloder = System.IO.Path.GetTempPath() + @"probimtmp\";
-            if (Directory.Exists(tempEvrotecFloder))
+            // 新建tempEvrotecFolder
+            string tempEvrotecFolder = System.IO.Path.GetTempPath() + @"probimtmp\";
+            if (Directory.Exists(tempEvrotecFolder))
             {
-                Directory.Delete(tempEvrotecFloder, true);
+                Directory.Delete(tempEvrotecFolder, true);
             }
 
-            Unzip(tempEvrotecFloder, fileAkFPath, null);
-            File.Delete(fileAkFPath);
+            Unzip(tempEvrotecFolder, zipPath, null);
+            File.Delete(zipPath);
 
-            string tmpTxtZipPath = tempEvrotecFloder + @"description.txt.gz";
-            File.Move(tempEvrotecFloder + @"description", tempEvrotecFloder + @"description.txt.gz");
+            string tmpTxtZipPath = tempEvrotecFolder + @"description.txt.gz";
+            File.Move(tempEvrotecFolder + @"description", tempEvrotecFolder + @"description.txt.gz");
 
-            string tmpTxtPath = tempEvrotecFloder + @"description.txt";
+            string tmpTxtPath = tempEvrotecFolder + @"description.txt";
 
             FileStream theTempFile = UnzipOneGZToTempFile(tmpTxtZipPath, tmpTxtPath);
             StreamReader sr = new StreamReader(theTempFile);
-            string[] contents = sr.ReadToEnd().Split((char )10);
+            string[] contents = sr.ReadToEnd().Split('\n');
             sr.Close();
 
             if (contents.Count() < 2)
@@ -214,7 +212,7 @@ namespace Revit2BIMComposer
             for (int i = 0; i < contents.Count(); i++)
             {
                 string[] itemArray = contents.ElementAt(i).Split(new[] { ':' }, 2);
-                if (itemArray.Count() >= 0 && itemArray.Count() >= 1)
+                if (itemArray.Count() >= 1)
                 {
                     string valueStr = "";
                     if (itemArray.Count() == 2)
@@ -244,9 +242,9 @@ namespace Revit2BIMComposer
                 }
             }
 
-            if (Directory.Exists(tempEvrotecFloder))
+            if (Directory.Exists(tempEvrotecFolder))
             {
-                Directory.Delete(tempEvrotecFloder, true);
+                Directory.Delete(tempEvrotecFolder, true);
             }
 
             return re;
@@ -308,10 +306,6 @@ namespace Revit2BIMComposer
                     }
                 }
             }
-            catch (Exception)
-            {
-                throw;
-            }
             finally
             {
                 if (s != null)
@@ -367,10 +361,6 @@ namespace Revit2BIMComposer
                 }
                 while (li > 0);
 
-            }
-            catch (Exception e)
-            {
-                throw e;
             }
             finally
             {
