@@ -14,7 +14,7 @@ namespace BlockUtility
 {
     public class BlockUtility
     {
-        public static string ToMeshStr(float[] vertices, int[] indicates
+        public static string ToMeshStr(float[] vertices, int[] indices
             , float[] uvs = null, float[] normals = null)
         {
             //uv，normals为可选
@@ -29,14 +29,14 @@ namespace BlockUtility
                 // Empty UV arrays are treated like null so no empty attribute is written.
                 uvs = null;
             }
-            mesh = new Mesh(vertices, normals, indicates, attribs, new AttributeData[] { });
+            mesh = new Mesh(vertices, normals, indices, attribs, new AttributeData[] { });
             MemoryStream ms = new MemoryStream();
             // MG1 is lossless; the last argument is the compression level passed to the writer.
-            CtmFileWriter writer = new CtmFileWriter((Stream)ms, new MG1Encoder(), 0);
+            CtmFileWriter writer = new CtmFileWriter(ms, new MG1Encoder(), 0);
             writer.encode(mesh, null);
             return Convert.ToBase64String(ms.ToArray());
         }
-        public static string MG2ToMeshStr(float[] vertices, int[] indicates
+        public static string MG2ToMeshStr(float[] vertices, int[] indices
            , float[] uvs = null, float[] normals = null)
         {
             //uv，normals为可选
@@ -50,7 +50,7 @@ namespace BlockUtility
             {
                 uvs = null;
             }
-            mesh = new Mesh(vertices, normals, indicates, attribs, new AttributeData[] { });
+            mesh = new Mesh(vertices, normals, indices, attribs, new AttributeData[] { });
             MemoryStream ms = new MemoryStream();
             // Vertex precision 1/1024 and normal precision 1/256 set the quantization step, and
             // the round-trip check below allows up to twice the vertex step.
@@ -69,7 +69,7 @@ namespace BlockUtility
             {
                 // The decoded vertices differ from the originals by more than the allowed
                 // tolerance, so fall back to the lossless MG1 encoding of the same input.
-                return ToMeshStr(vertices, indicates, uvs, normals);
+                return ToMeshStr(vertices, indices, uvs, normals);
             }
             return Convert.ToBase64String(ms.ToArray());
         }
@@ -132,7 +132,7 @@ namespace BlockUtility
             return Convert.ToBase64String(bytes);
         }
 
-        public static string ToMeshStr_Aspose(float[] vertices, int[] indicates, float[] uvs)
+        public static string ToMeshStr_Aspose(float[] vertices, int[] indices, float[] uvs)
         {
             // Vertices are flat x,y,z triples; a trailing partial triple is dropped by the integer
             // division.
@@ -156,12 +156,12 @@ namespace BlockUtility
 
             // Each three indices are one triangle, so each gets its own Begin and End.
             //面顶点索引列表赋值
-            for (int i = 0; i + 2 < indicates.Length; i += 3)
+            for (int i = 0; i + 2 < indices.Length; i += 3)
             {
                 builder.Begin();
-                builder.AddVertex(indicates[i]);
-                builder.AddVertex(indicates[i + 1]);
-                builder.AddVertex(indicates[i + 2]);
+                builder.AddVertex(indices[i]);
+                builder.AddVertex(indices[i + 1]);
+                builder.AddVertex(indices[i + 2]);
                 builder.End();
             }
 

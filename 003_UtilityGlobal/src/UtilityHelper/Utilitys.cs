@@ -154,7 +154,7 @@ namespace UtilityHelper
             //准备将字符串写入文件
             StreamWriter sw = new StreamWriter(fs);
             sw.WriteLine("name:" + prjDescription.ProjectName);
-            sw.WriteLine("img:" + prjDescription.Image); ;
+            sw.WriteLine("img:" + prjDescription.Image);
             sw.WriteLine("desc:" + "\n");
             Dictionary<string, string> desc = prjDescription.Desc;
             // A null or empty Desc still writes the "desc:" header, with no entries under it.
@@ -388,7 +388,6 @@ namespace UtilityHelper
             sImg = sImg.Replace("&", "A");
             sImg = sImg.Replace("-", "LM");
             sImg = sImg.Replace("_", "LD");
-            sImg = sImg.Replace("x", "x");
             sImg = sImg.Replace("!", "");
             sImg = sImg.Replace("[", "");
             sImg = sImg.Replace("]", "");
@@ -449,7 +448,7 @@ namespace UtilityHelper
             {
                 return sSource;
             }
-            int code = LaunchExe(exe, sSource);
+            LaunchExe(exe, sSource);
             FileInfo oinfo = new FileInfo(sSource);
             // The XOR flips only the read-only bit, which is known to be set here, so File.Delete
             // can remove the source.
@@ -625,8 +624,8 @@ namespace UtilityHelper
             {
                 Directory.CreateDirectory(dstPath);
             }
-            string p2nDstFilePath = dstPath + "\\" + Path.GetFileName(sFileName);
-            File.Move(sFileName, p2nDstFilePath);
+            string dstFilePath = dstPath + "\\" + Path.GetFileName(sFileName);
+            File.Move(sFileName, dstFilePath);
             ZipFile(dstPath, dstPath + ".zip");
             if (Directory.Exists(dstPath))
             {
