@@ -584,7 +584,7 @@ namespace DBHelper
 		/// is false unless the caller passes b2d.
 		/// </summary>
 		public List<SQLiteParameter> CreateElementDB(string sElemId, string sElemName, string sTypeId, string sTypeName, string sFamilyId, string sFamilyName, string sCategoryId, string sCategoryName,
-			string LinkId, string sPrjLevel, string sLinkLevel, string sBlkMappling, string sMd5, bool b2d = false)
+			string LinkId, string sPrjLevel, string sLinkLevel, string sBlkMapping, string sMd5, bool b2d = false)
 		{
 			return new List<SQLiteParameter>()
 			{
@@ -599,7 +599,7 @@ namespace DBHelper
 				new SQLiteParameter("LinkId",LinkId),
 				new SQLiteParameter("LevelId",sPrjLevel),
 				new SQLiteParameter("LinkLevelId",sLinkLevel),
-				new SQLiteParameter("BlockMapping",sBlkMappling),
+				new SQLiteParameter("BlockMapping",sBlkMapping),
 				new SQLiteParameter("Override", ""),
 				new SQLiteParameter("Md5",sMd5),
 				new SQLiteParameter("SourceElementId",null),

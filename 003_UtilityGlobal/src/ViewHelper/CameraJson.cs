@@ -14,10 +14,10 @@ namespace ViewHelper
         {
             
         }
-        public CameraJson(bool bPespective, double dFarDistance, double dNearDistance, double dTargetDistance, double dRightOffset, double dUpOffset,
+        public CameraJson(bool bPerspective, double dFarDistance, double dNearDistance, double dTargetDistance, double dRightOffset, double dUpOffset,
         double dHorizontalExtent, double dVerticalExtent)
         {
-            IsPerspective = bPespective;
+            IsPerspective = bPerspective;
             FarDistance = dFarDistance;
             NearDistance = dNearDistance;
             TargetDistance = dTargetDistance;

@@ -8,9 +8,9 @@ namespace ViewHelper
         /// <summary>
         /// Values are stored unchecked.
         /// </summary>
-        public ElementOverrideJson(bool bHaltone, string color, double trans)
+        public ElementOverrideJson(bool bHalftone, string color, double trans)
         {
-            halftone = bHaltone;
+            halftone = bHalftone;
             lineColor = color;
             transparency = trans;
         }
