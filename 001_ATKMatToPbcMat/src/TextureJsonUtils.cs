@@ -176,7 +176,7 @@ namespace ATKMatToPbcMat
         private string GetMaterialLibraryTexturePath(string sPathConvert)
         {
             string ret = "";
-            String texture_Patht = "";
+            String texture_Path = "";
             String sProgramPath = "";
             try
             {
@@ -209,26 +209,26 @@ namespace ATKMatToPbcMat
                 if (sProgramPath.Length > 0)
                 {
                     String fMatsSuffix = "1\\Mats\\";
-                    texture_Patht = sProgramPath + sAcMatsSuffix + fMatsSuffix + sPathConvert;
-                    if (System.IO.File.Exists(texture_Patht))
+                    texture_Path = sProgramPath + sAcMatsSuffix + fMatsSuffix + sPathConvert;
+                    if (System.IO.File.Exists(texture_Path))
                     {
-                        ret = texture_Patht;
+                        ret = texture_Path;
                     }
                     else
                     {
                         fMatsSuffix = "2\\Mats\\";
-                        texture_Patht = sProgramPath + sAcMatsSuffix + fMatsSuffix + sPathConvert;
-                        if (System.IO.File.Exists(texture_Patht))
+                        texture_Path = sProgramPath + sAcMatsSuffix + fMatsSuffix + sPathConvert;
+                        if (System.IO.File.Exists(texture_Path))
                         {
-                            ret = texture_Patht;
+                            ret = texture_Path;
                         }
                         else
                         {
                             fMatsSuffix = "3\\Mats\\";
-                            texture_Patht = sProgramPath + sAcMatsSuffix + fMatsSuffix + sPathConvert;
-                            if (System.IO.File.Exists(texture_Patht))
+                            texture_Path = sProgramPath + sAcMatsSuffix + fMatsSuffix + sPathConvert;
+                            if (System.IO.File.Exists(texture_Path))
                             {
-                                ret = texture_Patht;
+                                ret = texture_Path;
                             }
                         }
                     }

@@ -74,9 +74,8 @@ namespace DBHelper
 			String sql0 = "CREATE TABLE [ModelStructure]([MSID] VARCHAR NOT NULL ON CONFLICT ROLLBACK CONSTRAINT [PK_ModelStructure] UNIQUE ON CONFLICT ROLLBACK,[MSName] VARCHAR NOT NULL,[CreatTime] DATETIME,[FromModel] BOOL DEFAULT 0,[JsonFileName] VARCHAR,[IsDefault] BOOL DEFAULT 0);";
 			CreateTable(sql0);
 			//ModelInfo
-			String sModelInfo = "";
 			// ModelInfo has no key, so each InsertModelInfo call appends another row.
-			sModelInfo = "CREATE TABLE [ModelInfo]([BIMSoftware] VARCHAR,[Version] VARCHAR,[Content] VARCHAR,[Name] VARCHAR,[DocType] VARCHAR,[MeshCompression] VARCHAR,[Thumbnail] VARCHAR);";
+			String sModelInfo = "CREATE TABLE [ModelInfo]([BIMSoftware] VARCHAR,[Version] VARCHAR,[Content] VARCHAR,[Name] VARCHAR,[DocType] VARCHAR,[MeshCompression] VARCHAR,[Thumbnail] VARCHAR);";
 			CreateTable(sModelInfo);
 			//Create DBVersion
 			String sql1 = "CREATE TABLE [DBVersion]([Version] VARCHAR, [Platform] VARCHAR, [PlatformVersion] VARCHAR);";
@@ -175,21 +174,21 @@ namespace DBHelper
 			{
 				SQLiteConnection.CreateFile(strSaveDbPath);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
 			}
 			try
 			{
 				m_cnn = new SQLiteConnection("Data Source=" + strSaveDbPath);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
 			}
 			try
 			{
 				m_cnn.Open();
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
 			}
 
@@ -197,130 +196,129 @@ namespace DBHelper
 			String sql0 = "CREATE TABLE [ModelStructure]([MSID] VARCHAR NOT NULL ON CONFLICT ROLLBACK CONSTRAINT [PK_ModelStructure] UNIQUE ON CONFLICT ROLLBACK,[MSName] VARCHAR NOT NULL,[CreatTime] DATETIME,[FromModel] BOOL DEFAULT 0,[JsonFileName] VARCHAR,[IsDefault] BOOL DEFAULT 0);";
 			try
 			{ CreateTable(sql0); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//ModelInfo
-			String sModelInfo = "";
-			sModelInfo = "CREATE TABLE [ModelInfo]([BIMSoftware] VARCHAR,[Version] VARCHAR,[Content] VARCHAR,[Name] VARCHAR,[DocType] VARCHAR,[MeshCompression] VARCHAR,[Thumbnail] VARCHAR);";
+			String sModelInfo = "CREATE TABLE [ModelInfo]([BIMSoftware] VARCHAR,[Version] VARCHAR,[Content] VARCHAR,[Name] VARCHAR,[DocType] VARCHAR,[MeshCompression] VARCHAR,[Thumbnail] VARCHAR);";
 			try
 			{ CreateTable(sModelInfo); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//Create DBVersion
 			String sql1 = "CREATE TABLE [DBVersion]([Version] VARCHAR, [Platform] VARCHAR, [PlatformVersion] VARCHAR);";
 			try
 			{ CreateTable(sql1); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//Link
 			String sql = "CREATE TABLE [Link]([LinkId] VARCHAR PRIMARY KEY,[LinkName] VARCHAR,[MainFile] BOOL);";
 			try
 			{ CreateTable(sql); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//Element in Model
 			String sql2 = "CREATE TABLE [Element]([ElementId] VARCHAR PRIMARY KEY,[ElementName] VARCHAR,[ElementTypeId] VARCHAR,[ElementTypeName] VARCHAR,[FamilyId] VARCHAR,[FamilyName] VARCHAR,[CategoryId] VARCHAR,[CategoryName] VARCHAR,[LinkId] VARCHAR CONSTRAINT [Link_Elem] REFERENCES Link([LinkId]) ON DELETE CASCADE ON UPDATE CASCADE,[LevelId] VARCHAR,[LinkLevelID] VARCHAR,[BlockMapping] VARCHAR,[Override] VARCHAR,[Md5] VARCHAR,[SourceElementId] VARCHAR,[MergeParent] VARCHAR,[IsMerge] BOOL,[Is2D] BOOL DEFAULT 0);";
 			try
 			{ CreateTable(sql2); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			String sql3 = "CREATE INDEX [Index_Element] ON [Element]([ElementId] ASC);";
 			try
 			{ CreateIndex(sql3); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//Element Block
 			String sql4 = "CREATE TABLE [ElementBlock]([ElementId] VARCHAR,[BlockId] VARCHAR,[Detail] VARCHAR,[Transform] VARCHAR,[MaterialId] VARCHAR,CONSTRAINT [PK_ElementBlock] PRIMARY KEY([ElementId], [BlockId]));";
 			try
 			{ CreateTable(sql4); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			String sql5 = "CREATE INDEX [IX_EB_Block] ON [ElementBlock]([BlockId]);";
 			try
 			{ CreateIndex(sql5); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			String sql6 = "CREATE INDEX [Ix_EB_Element] ON [ElementBlock]([ElementId]);";
 			try
 			{ CreateIndex(sql6); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//External Materials
 			String sql7 = "CREATE TABLE [ElementExternalProperty]([ElementId] VARCHAR PRIMARY KEY,[Type] VARCHAR,[Name] VARCHAR,[Content] VARCHAR,[Reserve1] VARCHAR);";
 			try
 			{ CreateTable(sql7); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			String sql8 = "CREATE INDEX [IX_ElementExternalProperty] ON [ElementExternalProperty]([ElementId] ASC);";
 			try
 			{ CreateIndex(sql8); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			// Level DB
 			String sql9 = "CREATE TABLE [Level]([Id] VARCHAR, [Name] VARCHAR, [Boundingbox] VARCHAR, [Type] VARCHAR, [Upper] VARCHAR, [Lower] VARCHAR);";
 			try
 			{ CreateTable(sql9); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//Element Block
 			String sql10 = "CREATE TABLE [Block]([BlockId] VARCHAR PRIMARY KEY ASC,[Content] VARCHAR);";
 			try
 			{ CreateTable(sql10); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			String sql11 = "CREATE INDEX [Index_Block] ON [Block]([BlockId] ASC);";
 			try
 			{ CreateIndex(sql11); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//Property
 			String sql12 = "CREATE TABLE [ElementProperty]([ID] INTEGER PRIMARY KEY AUTOINCREMENT,[ElementId] VARCHAR,[ParameterGroup] VARCHAR,[Name] VARCHAR,[Value] VARCHAR,[TrueValue] VARCHAR,[ValueType] VARCHAR,[UnitType] VARCHAR,[DisplayUnitType] VARCHAR,[guid] VARCHAR,[IsEdited] BOOL NOT NULL DEFAULT 0,[EditBy] VARCHAR);";
 			try
 			{ CreateTable(sql12); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			String sql13 = "CREATE INDEX [IX_Property] ON [ElementProperty]([ElementId] ASC);";
 			try
 			{ CreateIndex(sql13); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			// Material
 			String sql14 = "CREATE TABLE [Material]([MaterialID] VARCHAR, [Content] VARCHAR);";
 			try
 			{ CreateTable(sql14); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//View
 			String sql15 = "CREATE TABLE [View]([ID] VARCHAR PRIMARY KEY, [Name] VARCHAR, [Override] VARCHAR,[CreateTime] DATETIME, [Snapshot] VARCHAR, [IsDefault] BOOL, [ViewType] VARCHAR NOT NULL DEFAULT '3d');";
 			try
 			{ CreateTable(sql15); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//View Element
 			String sql16 = "CREATE TABLE [ViewElement]([ViewId] VARCHAR, [ElementId] VARCHAR, [LevelId] VARCHAR, [LinkLevelID] VARCHAR, [CategoryId] VARCHAR, [Override] VARCHAR);";
 			try
 			{ CreateTable(sql16); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			String sql17 = "CREATE INDEX [Index_ViewElement] ON [ViewElement]([ViewId] ASC);";
 			try
 			{ CreateIndex(sql17); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//Space
 			String sql18 = "CREATE TABLE [Space]([SpaceId] VARCHAR PRIMARY KEY,[SpaceName] VARCHAR,[SpaceTypeId] VARCHAR,[SpaceTypeName] VARCHAR,[LinkId] VARCHAR CONSTRAINT [Link_Elem] REFERENCES Link([LinkId]),[BlockContent] VARCHAR,[Transform] VARCHAR,[LevelId] VARCHAR,[LinkLevelID] VARCHAR);";
 			try
 			{ CreateTable(sql18); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			String sql19 = "CREATE INDEX [Index_Space] ON [Space]([SpaceId] ASC);";
 			try
 			{ CreateIndex(sql19); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//SpaceElement
 			String sql20 = "CREATE TABLE [SpaceElement]([ID] INTEGER PRIMARY KEY AUTOINCREMENT,[SpaceID] VARCHAR,[ElementID] VARCHAR,[LevelId] VARCHAR,[LinkLevelID] VARCHAR,[CategoryId] VARCHAR);";
 			try
 			{ CreateTable(sql20); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//SpaceProperty
 			String sql21 = "CREATE TABLE [SpaceProperty]([ID] INTEGER PRIMARY KEY AUTOINCREMENT, [ElementId] VARCHAR, [ParameterGroup] VARCHAR,[Name] VARCHAR, [Value] VARCHAR, [TrueValue] VARCHAR, [ValueType] VARCHAR, [UnitType] VARCHAR, [DisplayUnitType] VARCHAR, [guid] VARCHAR, [IsEdited] BOOL NOT NULL DEFAULT 0, [EditBy] VARCHAR);";
 			try
 			{ CreateTable(sql21); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//MEPSystem
 			String sql22 = "CREATE TABLE [MEPSystem]([SystemId] VARCHAR PRIMARY KEY, [Name] VARCHAR, [SystemCategoryId] VARCHAR,[SystemCategoryName] VARCHAR, [SystemType] VARCHAR, [SystemTypeName] VARCHAR, [Section] VARCHAR, [CriticalPathSection] VARCHAR, [IsUsed] BOOL, [HasDesignParts] BOOL, [HasFabricationParts] BOOL, [HasPlaceholders] BOOL, [IsEmpty] BOOL, [IsMultipleNetwork] BOOL, [Network] VARCHAR, [IsSystemDividable] BOOL, [PressureLossOfCriticalPath] DOUBLE, [BaseEquipmentId] VARCHAR, [SystemFrom] VARCHAR, [SystemTo] VARCHAR);";
 			try
 			{ CreateTable(sql22); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//MEPSystemElement
 			String sql23 = "CREATE TABLE [MEPSystemElement]([SystemId] VARCHAR,[ElementId] VARCHAR,[IsEquipment] BOOL, [IsTerminal] BOOL);";
 			try
 			{ CreateTable(sql23); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			//MEPSystemProperty
 			String sql24 = "CREATE TABLE [MEPSystemProperty]([ID] INTEGER PRIMARY KEY AUTOINCREMENT, [ElementId] VARCHAR, [ParameterGroup] VARCHAR, [Name] VARCHAR, [Value] VARCHAR, [TrueValue] VARCHAR, [ValueType] VARCHAR, [UnitType] VARCHAR, [DisplayUnitType] VARCHAR, [guid] VARCHAR, [IsEdited] VARCHAR NOT NULL, [EditBy] VARCHAR);";
 			try
 			{ CreateTable(sql24); }
-			catch (Exception e) { }
+			catch (Exception) { }
 			CloseCnnection();
 		}
 		/// <summary>

@@ -42,7 +42,7 @@ namespace Revit2BIMComposer
 
                 while (rdlen < totlen)
                 {
-                    len = fin.Read(bin, 0, 30 * 1024 * 1024);
+                    len = fin.Read(bin, 0, bin.Length);
                     encStream.Write(bin, 0, len);
                     rdlen = rdlen + len;
                 }
@@ -89,7 +89,7 @@ namespace Revit2BIMComposer
                 //Read from the input file, then decrypt and write to the output file. 				
                 while (rdlen < totlen)
                 {           //当读取的字节数小于需要读的字节数则循环
-                    len = fin.Read(bin, 0, 30 * 1024 * 1024);  //bin 缓冲器 0缓冲器中的偏移量 30*1024*1024打算在缓冲器中放置的字节最大数量
+                    len = fin.Read(bin, 0, bin.Length);  //bin 缓冲器 0缓冲器中的偏移量 bin.Length打算在缓冲器中放置的字节最大数量
                     encStream.Write(bin, 0, len);
                     rdlen = rdlen + len;
                 }
@@ -352,7 +352,7 @@ namespace Revit2BIMComposer
 
                 do
                 {
-                    li = oInput.Read(lByBuffer, 0, 4096);
+                    li = oInput.Read(lByBuffer, 0, lByBuffer.Length);
 
                     if (li != 0)
                     {

@@ -12,7 +12,7 @@ namespace UtilityConst
         /// The international foot is exact: 10 ft × FT2M = 3.048 m, and FT2MM is 304.8.
         /// </summary>
         public const double FT2M = 0.3048;
-        public const double FT2MM = 0.3048 * 1000;
+        public const double FT2MM = FT2M * 1000;
 
         //高精度因子，主要用于消除单位转换时的偏差
         public const double RADIAN_PRECISION = 0.0000001;           //弧度

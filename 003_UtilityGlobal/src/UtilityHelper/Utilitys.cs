@@ -701,7 +701,7 @@ namespace UtilityHelper
                     long size = streamReader.Length;
                     while (sourceBytes < size)
                     {
-                        int readLength = streamReader.Read(buffer, 0, 10 * 1024 * 1024);
+                        int readLength = streamReader.Read(buffer, 0, buffer.Length);
                         crc32.Update(new ArraySegment<byte>(buffer, 0, readLength));
                         zipStream.Write(buffer, 0, readLength);
                         sourceBytes += readLength;
