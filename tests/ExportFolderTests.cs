@@ -106,6 +106,9 @@ namespace Tests
         public void APackedFolderReadsBack()
         {
             string name = NewProject();
+            // The description as the host writes it on Windows, with \r\n line ends.
+            File.WriteAllText(Path.Combine(Temp, name, "description.txt"), GunzipText(name, "description").Replace("\n", "\r\n"));
+            Utilitys.TxtZip(name, "description");
             string output = NewFolder("out");
             Utilitys.ToPBC(output + "\\" + name);
 

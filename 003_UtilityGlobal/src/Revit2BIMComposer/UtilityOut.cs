@@ -211,7 +211,9 @@ namespace Revit2BIMComposer
             }
             for (int i = 0; i < contents.Count(); i++)
             {
-                string[] itemArray = contents.ElementAt(i).Split(new[] { ':' }, 2);
+                // SaveProjectDescription writes with WriteLine, which ends lines with \r\n on
+                // Windows, so the \r is dropped before the line is split.
+                string[] itemArray = contents.ElementAt(i).TrimEnd('\r').Split(new[] { ':' }, 2);
                 if (itemArray.Count() >= 1)
                 {
                     string valueStr = "";
